@@ -168,7 +168,7 @@ public static class Program
 	static RelicArea Area(RelicColor color, float x, float z)
 	{
 		GameObject area = Make(color + "Area", x, 0, z);
-		area.transform.localScale = new Vector3(2, 1, 2);
+		area.transform.localScale = new Vector3(2, 3, 2);
 		area.AddComponent<Collider>().isTrigger = true;
 		area.AddComponent<MeshRenderer>();
 		GameObject pillar = Make(color + "Pillar", x, 0, z);
@@ -213,6 +213,7 @@ public static class Program
 		player.AddComponent<Rigidbody>();
 		player.AddComponent<Collider>();
 		GameObject grabArea = Make("GrabArea", x + 0.8f, 0, 0, player.transform);
+		grabArea.transform.localScale = new Vector3(1, 3, 1);
 		grabArea.AddComponent<BoxCollider>().isTrigger = true;
 		grabArea.AddComponent<Animator>().clipLengths["Punch"] = 0.4f;
 		GameObject ice = Make("IceCylinder", x, 0, 0, player.transform);

@@ -17,6 +17,7 @@ public class ClickToNext : MonoBehaviour {
 			}
 			GetComponent<Image>().enabled = false;
 			if(next==null){
+				canGoOn = true;
 				Application.LoadLevel(0);
 			}
 
