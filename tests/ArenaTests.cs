@@ -151,6 +151,19 @@ public class ArenaTests
 	}
 
 	[Fact]
+	public void RuneCarriedInAndThrownOutLowersTheCount()
+	{
+		Play(1, "axis Horizontal0 1", "wait 0.1", "axis Horizontal0 0", "wait 0.5");
+		Rune(RelicColor.Red, Front(0));
+		Run("press Joystick1Button0", "wait 1");
+		Find("Player0").transform.position = new Vector3(-6.5f, 0, -3);
+		Run("wait 0.1");
+		Assert.True(Find("RedArea").GetComponent<RelicArea>().IsActivated());
+		Run("press Joystick1Button1", "wait 1");
+		Assert.False(Find("RedArea").GetComponent<RelicArea>().IsActivated());
+	}
+
+	[Fact]
 	public void WrongColourLeavesTheAreaAsItWasAndOneHeldAreaIsNoWin()
 	{
 		Play(1, "wait 0.02");

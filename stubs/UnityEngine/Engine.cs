@@ -105,7 +105,7 @@ namespace UnityEngine
 			for (int i = 0; i < colliders.Length; i++) {
 				for (int j = i + 1; j < colliders.Length; j++) {
 					Tuple<Collider, Collider> pair = Tuple.Create(colliders[i], colliders[j]);
-					if (colliders[i].attachedRigidbody != colliders[j].attachedRigidbody && colliders[i].Overlaps(colliders[j].transform.position, colliders[j].extents)) {
+					if (colliders[i] && colliders[j] && colliders[i].attachedRigidbody != colliders[j].attachedRigidbody && colliders[i].Overlaps(colliders[j].transform.position, colliders[j].extents)) {
 						touching.Add(pair);
 						if (contacts.Add(pair)) {
 							Contact(pair.Item1, pair.Item2, true);
