@@ -84,17 +84,21 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Contact(Collider a, Collider b, bool enter)
+		static void Contact(Collider a, Collider b, bool enter)
 		{
 			bool trigger = a.isTrigger || b.isTrigger;
 			string message = (trigger ? "OnTrigger" : "OnCollision") + (enter ? "Enter" : "Exit");
-			foreach (Collider[] pair in new[] { new[] { a, b }, new[] { b, a } }) {
-				object arg = trigger ? (object)pair[1] : new Collision { gameObject = pair[1].gameObject, collider = pair[1] };
-				Rigidbody body = pair[0].attachedRigidbody;
-				foreach (GameObject go in new[] { pair[0].gameObject, body && body.gameObject != pair[0].gameObject ? body.gameObject : null }) {
-					foreach (MonoBehaviour behaviour in go == null ? new MonoBehaviour[0] : go.components.OfType<MonoBehaviour>().ToArray()) {
-						Send(behaviour, message, arg);
-					}
+			Message(a, b, trigger, message);
+			Message(b, a, trigger, message);
+		}
+
+		static void Message(Collider self, Collider other, bool trigger, string message)
+		{
+			object arg = trigger ? (object)other : new Collision { gameObject = other.gameObject, collider = other };
+			Rigidbody body = self.attachedRigidbody;
+			foreach (GameObject go in body && body.gameObject != self.gameObject ? new[] { self.gameObject, body.gameObject } : new[] { self.gameObject }) {
+				foreach (MonoBehaviour behaviour in go.components.OfType<MonoBehaviour>().ToArray()) {
+					Send(behaviour, message, arg);
 				}
 			}
 		}
