@@ -83,8 +83,8 @@ namespace UnityEngine
 				Engine.objects.Remove(go);
 				go.destroyed = true;
 				foreach (Component component in go.components) {
-					component.destroyed = true;
 					Engine.Send(component, "OnDestroy");
+					component.destroyed = true;
 				}
 			} else {
 				Component component = (Component)obj;
