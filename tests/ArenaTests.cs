@@ -86,6 +86,12 @@ public class ArenaTests
 		Assert.Contains("sound: hit", Output("press Joystick1Button1", "wait 0.02"));
 		Assert.True(Find("Player1").GetComponent<Rigidbody>().velocity.x > 3);
 		Assert.Null(rune.transform.parent);
+		Run("wait 1");
+		Find("Player1").transform.position = Find("Player0").transform.position + new Vector3(1.3f, 0, 0);
+		Rune(RelicColor.Red, Front(1));
+		Run("press Joystick2Button0", "wait 0.1", "press Joystick1Button1", "wait 1");
+		Assert.Null(rune.transform.parent);
+		Assert.True(rune.transform.position.y < 0.5f);
 	}
 
 	[Fact]

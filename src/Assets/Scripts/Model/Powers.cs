@@ -10,8 +10,8 @@ public class Powers : MonoBehaviour {
 	int ballsLeft;
 
 	public PickupItem.ItemType currentItem = PickupItem.ItemType.None;
-	float fireballSpeed = 1000;
-	float snowballSpeed = 1000;
+	float fireballSpeed = 20;
+	float snowballSpeed = 20;
 
 	void OnTriggerEnter(Collider col){
 		if (col.GetComponent<PickupItem> ()) {
@@ -95,7 +95,7 @@ public class Powers : MonoBehaviour {
 				break;
 			case PickupItem.ItemType.Fireball:
 				GameObject fire= Instantiate (fireball, transform.position + dir * transform.localScale.x, Quaternion.identity) as GameObject;
-				fire.GetComponent<Rigidbody> ().AddForce (dir * fireballSpeed * Time.deltaTime, ForceMode.Impulse);
+				fire.GetComponent<Rigidbody> ().AddForce (dir * fireballSpeed, ForceMode.Impulse);
 				ballsLeft--;
 				if (ballsLeft == 0) {
 					currentItem = PickupItem.ItemType.None;
@@ -103,7 +103,7 @@ public class Powers : MonoBehaviour {
 				break;
 			case PickupItem.ItemType.Snowflake:
 				GameObject snow= Instantiate (snowball, transform.position + dir * transform.localScale.x, Quaternion.identity) as GameObject;
-				snow.GetComponent<Rigidbody> ().AddForce (dir * snowballSpeed * Time.deltaTime, ForceMode.Impulse);
+				snow.GetComponent<Rigidbody> ().AddForce (dir * snowballSpeed, ForceMode.Impulse);
 				ballsLeft--;
 				if (ballsLeft == 0) {
 					currentItem = PickupItem.ItemType.None;

@@ -39,6 +39,7 @@ public class CarryItems : MonoBehaviour {
         
         if (frozen)
         {
+            StopAllCoroutines();
             frozen = false;
             if (UnFreezeEvent != null)
             {
