@@ -6,7 +6,7 @@ public class HitWater : MonoBehaviour {
 
 	void OnTriggerEnter(Collider col){
 		if (col.tag == "WaterCollider") {
-			GameObject go = Instantiate(splash,transform.position,Quaternion.identity) as GameObject;
+			GameObject go = Instantiate(splash,transform.position,Quaternion.identity);
 			go.transform.Rotate(new Vector3(-90,0,0));
 		}
 	}

@@ -52,7 +52,7 @@ public class ItemSpawner : MonoBehaviour {
 	}
 
 	void SpawnRune(){
-		GameObject go = Instantiate (rune, positions [(int)(Random.value * positions.Length)], Quaternion.identity) as GameObject;
+		GameObject go = Instantiate (rune, positions [(int)(Random.value * positions.Length)], Quaternion.identity);
 		int pos = (int)(Random.value * 5);
 
 		switch (pos)

@@ -94,7 +94,7 @@ public class Powers : MonoBehaviour {
 			case PickupItem.ItemType.None:
 				break;
 			case PickupItem.ItemType.Fireball:
-				GameObject fire= Instantiate (fireball, transform.position + dir * transform.localScale.x, Quaternion.identity) as GameObject;
+				GameObject fire= Instantiate (fireball, transform.position + dir * transform.localScale.x, Quaternion.identity);
 				fire.GetComponent<Rigidbody> ().AddForce (dir * fireballSpeed, ForceMode.Impulse);
 				ballsLeft--;
 				if (ballsLeft == 0) {
@@ -102,7 +102,7 @@ public class Powers : MonoBehaviour {
 				}
 				break;
 			case PickupItem.ItemType.Snowflake:
-				GameObject snow= Instantiate (snowball, transform.position + dir * transform.localScale.x, Quaternion.identity) as GameObject;
+				GameObject snow= Instantiate (snowball, transform.position + dir * transform.localScale.x, Quaternion.identity);
 				snow.GetComponent<Rigidbody> ().AddForce (dir * snowballSpeed, ForceMode.Impulse);
 				ballsLeft--;
 				if (ballsLeft == 0) {
